@@ -79,6 +79,14 @@ public class Level : MonoBehaviour
 	public bool allowLeftSwipe = true;
 
 	private SubjectBehaviour subject;
+
+	void Start()
+	{
+		// A level without a note file (AudioLevel) fills it later and builds then.
+		if (TrackNotesFile != null)
+			CreateLevel();
+	}
+
 	public virtual void CreateLevel()
 	{
 		subject = GetComponentInChildren<SubjectBehaviour>();
@@ -317,8 +325,9 @@ public class Level : MonoBehaviour
 		Directions.Direction prevDirection = currDir;
 		GameObject turn = (GameObject)Instantiate(turnCube, pos, Quaternion.identity);
 		turn.transform.rotation = Quaternion.LookRotation(Directions.vDirections[(int)currDir]);
-		// Angles are in radians, indexed by rotation - 1: 1→π, 2→0, 3→3π/2, 4→π/2.
-		turn.transform.RotateAroundLocal(Directions.vDirections[(int)currDir], angles[nextRotation - 1]);
+		// Angles are in radians, indexed by rotation - 1: 1→π, 2→0, 3→3π/2, 4→π/2, about the
+		// turn's own forward, which is the heading.
+		turn.transform.RotateAroundLocal(Vector3.forward, angles[nextRotation - 1]);
 
 		roadParts[index] = turn;
 		currDir = Directions.pathDirections[(int)currDir][nextRotation];

@@ -182,6 +182,7 @@ public class LevelAudioListener : MonoBehaviour
 		snareBeatDetector = new EnergyBeatDetector(this, bandBufferFrames);
 		cymbalBeatDetector = new EnergyBeatDetector(this, bandBufferFrames);
 		rideBeatDetector = new EnergyBeatDetector(this, bandBufferFrames);
+		SearchMusicFiles(System.Environment.GetFolderPath(System.Environment.SpecialFolder.MyMusic), "*");
 	}
 
 	List<string> filesFound = new List<string>();
@@ -201,6 +202,26 @@ public class LevelAudioListener : MonoBehaviour
 
 	void SearchMusicFiles(string sDir, string search)
 	{
+		if (!System.IO.Directory.Exists(sDir))
+			return;
+		foreach (string f in System.IO.Directory.GetFiles(sDir, search, System.IO.SearchOption.AllDirectories))
+		{
+			if (mediaExtensions.Contains(System.IO.Path.GetExtension(f).ToLower()))
+				filesFound.Add(f);
+		}
+	}
+
+	// Lists the files found as buttons until one is picked and loaded.
+	void OnGUI()
+	{
+		if (musicLoaded)
+			return;
+		GUI.skin = skin;
+		for (int i = 0; i < filesFound.Count; i++)
+		{
+			if (GUI.Button(new Rect(10, 10 + i * 30, 400, 25), System.IO.Path.GetFileName(filesFound[i])))
+				LoadMusicFile(filesFound[i]);
+		}
 	}
 
 	void ReadAudioData()

@@ -50,6 +50,7 @@ public class Song : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
+		adjustCamerasSize();
 
 		if(trackOver){
 			return;
