@@ -9,7 +9,7 @@ using UnityEngine;
 public static class Program
 {
 	static Vector3 mouse;
-	static HashSet<Level> described = new HashSet<Level>();
+	static HashSet<UnityEngine.Object> described = new HashSet<UnityEngine.Object>();
 
 	public static int Main(string[] args)
 	{
@@ -28,7 +28,7 @@ public static class Program
 			string[] w = line.Split(new char[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
 			if (w.Length == 0)
 				continue;
-			float[] n = w.Skip(1).Select(s => float.Parse(s, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
+			float[] n = w.Skip(1).Select(s => { float f; float.TryParse(s, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out f); return f; }).ToArray();
 			switch (w[0])
 			{
 				case "click":
@@ -77,6 +77,9 @@ public static class Program
 			Level level = g.GetComponent<Level>();
 			if (level != null && level.levelCreated && described.Add(level))
 				Describe(level);
+			PillMessageBehaviour message = g.GetComponent<PillMessageBehaviour>();
+			if (message != null && described.Add(message))
+				Console.WriteLine("message: " + g.GetComponent<TextMesh>().text);
 		}
 	}
 
@@ -102,7 +105,8 @@ public static class Program
 					break;
 				}
 			}
-			string material = g.renderer != null && g.renderer.material != null ? " [" + g.renderer.material.name + "]" : "";
+			Renderer[] renderers = g.transform.GetComponentsInChildren<Renderer>();
+			string material = renderers.Length > 0 && renderers[0].material != null ? " [" + renderers[0].material.name + "]" : "";
 			Console.WriteLine(g.name + (text != null ? " \"" + text.text + "\"" : "") + material + " " + where);
 		}
 		foreach (KeyValuePair<Rect, string> b in Host.buttons)

@@ -83,7 +83,8 @@ public static class Scenes
 	/// <summary>A list button: its caption, a box to click and a "Button" child.</summary>
 	static GameObject ListButton<T>() where T : ListButtonBehaviour, new()
 	{
-		GameObject button = Block("TrackButton", null, Vector3.zero);
+		GameObject button = Make("TrackButton", null, Vector3.zero);
+		button.AddComponent<BoxCollider>();
 		button.AddComponent<TextMesh>();
 		button.AddComponent<AudioSource>();
 		T behaviour = button.AddComponent<T>();
@@ -258,7 +259,7 @@ public static class Scenes
 
 	static void Sapo(TextAsset notes)
 	{
-		MainCamera(null, new Vector3(0, 5, -20)).orthographicSize = 10;
+		MainCamera(null, new Vector3(12, 5, -20)).orthographicSize = 12;
 		GameObject sapo = Block("Sapo", null, new Vector3(0, 10, 0));
 		sapo.AddComponent<AudioSource>();
 		SapoBehaviour behaviour = sapo.AddComponent<SapoBehaviour>();

@@ -81,9 +81,9 @@ public class PatternManager {
 
 	//Sets the next note applying the pattern effect, changing the pattern if necessary, modifying patterns depending on note tune
 	public void setNextNote(GameObject roadpart, int tune) {
-		//create new pattern if current is null
+		//create new pattern while current is null (a random draw may leave it null)
 
-		if(pattern==null) {
+		while(pattern==null) {
 			createPattern(roadpart);
 		}
 		pattern.currentTune=tune;
