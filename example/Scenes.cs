@@ -19,7 +19,11 @@ public static class Scenes
 		Add("mainmenu", MainMenu);
 		foreach (string name in Level.LevelNames)
 			Add(name, () => LevelScene(asset));
-		Add("credits", () => Text("Credits", null, Vector3.zero, "CREDITS"));
+		Add("credits", () =>
+		{
+			MainCamera(null, new Vector3(0, 0, -10));
+			Text("Credits", null, Vector3.zero, "CREDITS");
+		});
 		Add("unlocking_screen", () => TrackList(true));
 		Add("tracklist", () => TrackList(false));
 		Add("audio_level", AudioLevelScene);

@@ -85,10 +85,16 @@ public class LevelTests
 	[Fact]
 	public void TutorialOnlyUntilItIsDone()
 	{
-		string notes = Play.Notes(Play.Track("a", 500, 2500, 5000, 7500));
+		// Seven turns: arrows before the first five, then the one that ends the tutorial.
+		string notes = Play.Notes(Play.Track("a", Enumerable.Range(1, 7).Select(i => i * 2100).ToArray()));
 		Build(notes);
 		Assert.NotNull(Play.Find<TutorialComponent>());
-		Assert.Equal(3, Play.All<TutorialTriggerBehaviour>().Count());
+		Assert.Equal(new[] { 5, 1 }, new[] { "SpawnArrow", "TutorialDone" }.Select(m => Play.All<TutorialTriggerBehaviour>().Count(t => t.message == m)));
+		SubjectBehaviour subject = Play.Find<SubjectBehaviour>();
+		subject.powerupTime = 100f;
+		subject.autoTurnPowerup();
+		Play.Frames(650);
+		Assert.Equal(1, PlayerPrefs.GetInt("tutorial-done"));
 		Build(notes, "tutorial-done");
 		Assert.Null(Play.Find<TutorialComponent>());
 		Assert.Empty(Play.All<TutorialTriggerBehaviour>());

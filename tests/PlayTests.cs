@@ -24,7 +24,7 @@ public class PlayTests
 	[Fact]
 	public void SwipesTakeEachTurnToTheDebriefAndStarsAreKept()
 	{
-		Level level = Start("tutorial-done");
+		Level level = Start();
 		Directions.Direction heading = Directions.Direction.forward;
 		for (int k = 0; k < 2; k++)
 		{
@@ -40,7 +40,6 @@ public class PlayTests
 		Assert.Equal(400, Score());
 		Assert.False(Play.Find<ScoreHandler>().renderer.enabled);
 		Assert.Equal(3, PlayerPrefs.GetInt("going_up-stars"));
-		Assert.Equal(1, PlayerPrefs.GetInt("tutorial-done"));
 
 		Play.Click(Play.Named("Replay"), level.transform.FindChild("UI").GetComponent<Camera>());
 		Assert.Equal("going_up", Application.loadedLevelName);
@@ -125,6 +124,16 @@ public class PlayTests
 		Assert.Equal("DOWNER", Play.All<PillMessageBehaviour>().Single().GetComponent<TextMesh>().text);
 		Play.Frames(100);
 		Assert.Empty(Play.All<PillMessageBehaviour>());
+	}
+
+	[Fact]
+	public void EnabledCamerasShareTheScreen()
+	{
+		Level level = Start();
+		level.transform.FindChild("UI").GetComponent<Camera>().enabled = true;
+		Play.Frames(100);
+		Assert.Equal(0.5f, Camera.main.rect.x, 2);
+		Assert.Equal(0.5f, Camera.main.rect.width, 2);
 	}
 
 	[Fact]
