@@ -55,8 +55,6 @@ namespace UnityEngine
 	public struct RaycastHit
 	{
 		public Collider collider;
-		public float distance;
-		public Vector3 point;
 	}
 
 	public static class Physics
@@ -101,8 +99,6 @@ namespace UnityEngine
 				{
 					best = near;
 					hit.collider = b;
-					hit.distance = near;
-					hit.point = ray.origin + ray.direction * near;
 				}
 			}
 			return hit.collider != null;
