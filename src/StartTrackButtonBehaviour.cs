@@ -13,7 +13,7 @@ public class StartTrackButtonBehaviour : ListButtonBehaviour
 	protected override void Hit()
 	{
 		selected = true;
-		transform.FindChild("Button").renderer.material = selectedMaterial;
+		playButton.renderer.material = selectedMaterial;
 		if (audio != null)
 			audio.Play();
 		if (locked)

@@ -106,8 +106,6 @@ public class SubjectBehaviour : MonoBehaviour
 
 	void EndRun()
 	{
-		playing = false;
-		runOver = true;
 		SendMessageUpwards("TrackOver", this);
 	}
 

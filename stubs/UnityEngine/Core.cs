@@ -27,13 +27,11 @@ namespace UnityEngine
 		}
 		public static bool operator !=(Object a, Object b) { return !(a == b); }
 
-		public static Object Instantiate(Object original) { return Host.Clone(original); }
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
 		{
-			Object copy = Host.Clone(original);
-			Transform t = copy is GameObject ? ((GameObject)copy).transform : ((Component)copy).transform;
-			t.position = position;
-			t.rotation = rotation;
+			GameObject copy = Host.Clone((GameObject)original);
+			copy.transform.position = position;
+			copy.transform.rotation = rotation;
 			return copy;
 		}
 		/// <summary>Takes effect at the end of the frame.</summary>
@@ -123,14 +121,7 @@ namespace UnityEngine
 				MethodInfo m = Host.Find(c.GetType(), method, value, hasValue);
 				if (m == null) continue;
 				got = true;
-				try
-				{
-					m.Invoke(c, m.GetParameters().Length == 1 ? new object[] { value } : null);
-				}
-				catch (TargetInvocationException e)
-				{
-					System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw();
-				}
+				Host.Invoke(c, m, value);
 			}
 			return got;
 		}

@@ -26,7 +26,7 @@ namespace UnityEngine
 		static Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
 
 		/// <summary>Every live object of the running scene, in creation order.</summary>
-		public static GameObject[] Objects { get { return all.Where(g => !g.destroyed).ToArray(); } }
+		public static GameObject[] Objects { get { return all.ToArray(); } }
 
 		public static void Register(string scene, Action build)
 		{
@@ -72,15 +72,15 @@ namespace UnityEngine
 					if (!b.started && b.enabled)
 					{
 						b.started = any = true;
-						Call(b, "Start", null);
+						Call(b, "Start");
 					}
 			}
 			foreach (MonoBehaviour b in Behaviours())
-				if (b.started && b.enabled) Call(b, "Update", null);
+				if (b.started && b.enabled) Call(b, "Update");
 			Triggers();
 			buttons.Clear();
 			foreach (MonoBehaviour b in Behaviours())
-				if (b.started && b.enabled) Call(b, "OnGUI", null);
+				if (b.started && b.enabled) Call(b, "OnGUI");
 			foreach (GameObject g in all.ToArray())
 				foreach (Component c in g.components.ToArray())
 					if (c is AudioSource) ((AudioSource)c).Advance(Time.deltaTime);
@@ -100,17 +100,21 @@ namespace UnityEngine
 		{
 			List<MonoBehaviour> list = new List<MonoBehaviour>();
 			foreach (GameObject g in all.ToArray())
-				if (!g.destroyed)
-					foreach (Component c in g.components)
-						if (c is MonoBehaviour) list.Add((MonoBehaviour)c);
+				foreach (Component c in g.components)
+					if (c is MonoBehaviour) list.Add((MonoBehaviour)c);
 			return list;
 		}
 
-		static void Call(Component c, string method, object value)
+		static void Call(Component c, string method)
 		{
-			if (c.destroyed) return;
-			MethodInfo m = Find(c.GetType(), method, value, value != null);
-			if (m == null) return;
+			MethodInfo m = Find(c.GetType(), method, null, false);
+			if (m != null) Invoke(c, m, null);
+		}
+
+		/// <summary>Calls the script method, with the value where it takes one; the script's own
+		/// exception comes out as it was thrown.</summary>
+		internal static void Invoke(Component c, MethodInfo m, object value)
+		{
 			try
 			{
 				m.Invoke(c, m.GetParameters().Length == 1 ? new object[] { value } : null);
@@ -194,10 +198,10 @@ namespace UnityEngine
 
 		/// <summary>Copies an object with its children and components; references inside the
 		/// copied tree point at the copies.</summary>
-		internal static Object Clone(Object original)
+		internal static GameObject Clone(GameObject original)
 		{
 			Dictionary<Object, Object> map = new Dictionary<Object, Object>();
-			GameObject copy = CloneTree((GameObject)original, map);
+			GameObject copy = CloneTree(original, map);
 			copy.name = original.name + "(Clone)";
 			foreach (Object k in map.Values.ToArray())
 			{

@@ -63,7 +63,7 @@ namespace UnityEngine
 		{
 			foreach (GameObject g in Host.all.ToArray())
 				foreach (Component c in g.components)
-					if (c is BoxCollider && ((BoxCollider)c).enabled && !c.destroyed) yield return (BoxCollider)c;
+					if (c is BoxCollider && ((BoxCollider)c).enabled) yield return (BoxCollider)c;
 		}
 
 		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance)
