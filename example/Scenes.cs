@@ -9,11 +9,11 @@ public static class Scenes
 	static Material blank = new Material("blank"), selected = new Material("selected"), disabled = new Material("disabled");
 
 	/// <summary>Registers every scene in build order; the file (a note file, or a .mid file for
-	/// midi_check) is what the level, sapo and midi_check scenes read.</summary>
+	/// midi_check) is what the level, sapo and midi_check scenes read, notes.csv beside the example
+	/// when none is given.</summary>
 	public static void Register(string file)
 	{
-		byte[] data = file == null ? null : File.ReadAllBytes(file);
-		TextAsset asset = data == null ? null : new TextAsset(data);
+		TextAsset asset = new TextAsset(File.ReadAllBytes(file ?? Path.Combine(AppContext.BaseDirectory, "notes.csv")));
 		LayerMask.layerNames = new string[] { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "", "pathNote" };
 		Add("soomla_loader", Loader);
 		Add("mainmenu", MainMenu);
