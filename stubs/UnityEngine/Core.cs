@@ -293,7 +293,7 @@ namespace UnityEngine
 
 	public static class Time
 	{
-		/// <summary>Set by the host for each frame.</summary>
+		/// <summary>Every frame is 1/50 s.</summary>
 		public static float deltaTime = 0.02f;
 	}
 
