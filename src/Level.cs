@@ -354,7 +354,7 @@ public class Level : MonoBehaviour
 	/// </summary>
 	private void addRandomPills()
 	{
-		GameObject[] notes = new GameObject[500];
+		GameObject[] notes = new GameObject[roadParts.Length + 2];
 		int arrIndex = 0;
 		notes[arrIndex++] = roadParts[0];
 		foreach (GameObject item in roadParts)

@@ -158,7 +158,7 @@ public class MidiParser{
 		//Set its duration
 		if(holdNote!=null) {
 			//Pasa a milisegundos y lo guarda
-			holdNote.duration = (noteOffTime*.000001f*tempo/bpm)-holdNote.time;
+			holdNote.duration = (noteOffTime-holdNote.time)*.000001f*tempo/bpm;
 		}
 	}
 
@@ -180,7 +180,7 @@ public class MidiParser{
 			//Skip if track is done
 			if(track.currentPosition>=track.notes.Length) continue;
 
-			if(track.notes[track.currentPosition].time-currentBeat<shortestChange) {
+			if((track.notes[track.currentPosition].time-currentBeat)*songTempo<shortestChange) {
 				shortestChange = track.notes[track.currentPosition].time-currentBeat;
 				currentTrack = track;
 				shortestChange=shortestChange*songTempo;

@@ -29,6 +29,9 @@ public class LevelTests
 		for (int i = 0; i < notes.Length; i++)
 			Assert.True(Vector3.Distance(expected[i], notes[i]) < 0.01f, "note " + i + " at " + notes[i]);
 		Assert.Equal(level.getLastPart().transform.position, notes[6]);
+		// A long song: more note parts than the pills' first scan held.
+		level = Build(Play.Notes(Play.Track("a", Enumerable.Range(1, 1200).Select(i => i * 100).ToArray())));
+		Assert.True(level.totalNotes > 500);
 	}
 
 	[Fact]
@@ -36,23 +39,25 @@ public class LevelTests
 	{
 		MidiParser midi = new MidiParser();
 		midi.readChannelTimes(new TextAsset("0, 0, Header, 1, 4, 480\n1, 0, Start_track\n1, 0, Tempo, 500000\n1, 960, Tempo, 250000\n"
-			+ "2, 0, Start_track\n2, 0, Title_t, \"Late piano\"\n2, 900, Note_on_c, 0, 60, 90\n2, 1380, Note_off_c, 0, 60, 0\n"
+			+ "2, 0, Start_track\n2, 0, Title_t, \"Late piano\"\n2, 900, Note_on_c, 0, 60, 90\n2, 1060, Note_on_c, 0, 62, 90\n2, 1380, Note_off_c, 0, 60, 0\n"
 			+ "3, 0, Start_track\n3, 0, Title_t, \"empty\"\n"
-			+ "4, 0, Start_track\n4, 0, Instrument_name_t, \"Bass\"\n4, 100, Note_on_c, 0, 40, 90\n4, 200, Note_on_c, 0, 40, 0\n"));
+			+ "4, 0, Start_track\n4, 0, Instrument_name_t, \"Bass\"\n4, 100, Note_on_c, 0, 40, 90\n4, 200, Note_on_c, 0, 40, 0\n4, 1100, Note_on_c, 0, 41, 90\n"));
 		Assert.Equal(new[] { "dummy", "Bass", "Latepiano" }, midi.tracks.Select(t => t.name));
 		Assert.Equal(480, midi.bpm);
 		Assert.Equal(500000, midi.startTempo);
 		Assert.Equal(2, midi.tracks[0].cantBeats);
 		Assert.Equal("tempo", midi.tracks[0].notes[1].type);
 		Assert.Equal(250000, midi.tracks[0].notes[1].tempo);
-		// The note off closes the note: its time in ticks converted with the tempo set last.
+		// The note off closes the note: its length in ticks converted with the tempo set last.
 		Note piano = midi.tracks[2].notes[0];
-		Assert.Equal(1380 * .000001f * 250000 / 480 - 900, piano.duration, 3);
-		float[] times = { 0, 100, 900, 960 };
-		foreach (float t in times)
+		Assert.Equal((1380 - 900) * .000001f * 250000 / 480, piano.duration, 3);
+		// After the tempo halves at 960, gaps count half: 100 ticks to the piano, 140 to the bass.
+		float[] times = { 0, 100, 900, 960, 1060, 1100 };
+		float[] gaps = { 0, 100, 800, 60, 50, 20 };
+		for (int i = 0; i < times.Length; i++)
 		{
-			midi.MoveAllTracks();
-			Assert.Equal(t, midi.currentBeat);
+			Assert.Equal(gaps[i], midi.MoveAllTracks(), 3);
+			Assert.Equal(times[i], midi.currentBeat);
 		}
 		Assert.Equal(0.5f, midi.songTempo);
 		Assert.False(midi.done);
