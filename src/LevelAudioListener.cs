@@ -362,8 +362,8 @@ public class LevelAudioListener : MonoBehaviour
 		{
 			return;
 		}
-		// ReadAudioData starts playback, so analysis does not repeat while the clip plays.
-		if (!audio.isPlaying && audio.clip.isReadyToPlay)
+		// The clip is analysed once; its end or a pause does not start it again.
+		if (!doneProcessing && !audio.isPlaying && audio.clip.isReadyToPlay)
 		{
 			ReadAudioData();
 		}

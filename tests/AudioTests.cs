@@ -47,6 +47,10 @@ public class AudioTests
 		Assert.Equal(beats.Length, level.totalNotes + level.turnObjects.Count(t => t != null));
 		Assert.True(Play.Find<SubjectBehaviour>().playing);
 		Assert.True(Play.Named("Listener").GetComponent<AudioSource>().isPlaying);
+		// Once the clip has played to its end, it is neither analysed nor played again.
+		Play.Frames(200);
+		Assert.Single(Play.Log, l => l.StartsWith("Done processing"));
+		Assert.False(Play.Named("Listener").GetComponent<AudioSource>().isPlaying);
 	}
 
 	[Fact]
