@@ -21,8 +21,8 @@ public class PatternManager {
 	//Creates a pattern with the supplied name
 	public void createPattern(GameObject roadPart, string patternName) {
 
-		// A second "patterns" draw matches no case below and leaves the current pattern unchanged.
-		if(patternName=="patterns") {
+		// Draws again until it picks a pattern that the cases below make.
+		while(patternName=="patterns") {
 			patternName=patterns[UnityEngine.Random.Range(0,patterns.Length)];
 		}
 
@@ -81,13 +81,16 @@ public class PatternManager {
 
 	//Sets the next note applying the pattern effect, changing the pattern if necessary, modifying patterns depending on note tune
 	public void setNextNote(GameObject roadpart, int tune) {
-		//create new pattern while current is null (a random draw may leave it null)
+		//create new pattern if current is null
 
-		while(pattern==null) {
+		if(pattern==null) {
 			createPattern(roadpart);
+			pattern.currentTune=tune;
 		}
-		pattern.currentTune=tune;
-		pattern.setNextNote(roadpart);
+		else {
+			pattern.currentTune=tune;
+			pattern.setNextNote(roadpart);
+		}
 	}
 
 	public void setNextNote(GameObject roadPart, bool changePattern) {
