@@ -44,9 +44,7 @@ public class MidiTrack{
 	//Gets a reference to the last note
 	public Note lastNote {
 		get {
-			// Returns null on the last note as well, since currentPosition must be below
-			// cantBeats.
-			if(currentPosition>0 && currentPosition<cantBeats) {
+			if(currentPosition>0 && currentPosition<=cantBeats) {
 				return notes[currentPosition-1];
 			}
 			else {
@@ -98,8 +96,11 @@ public class MidiTrack{
 	public void mergeWith(Note[] other) {
 		//Copy the other notes at the end of this notes
 		if(notes!=null) {
-			// Copies other over the start of notes rather than appending, and ignores cantBeats.
-			Array.Copy(other,notes,other.Length);
+			Note[] merged = new Note[cantBeats+other.Length];
+			Array.Copy(notes,merged,cantBeats);
+			Array.Copy(other,0,merged,cantBeats,other.Length);
+			notes=merged;
+			cantBeats=merged.Length;
 
 			//Sort the array by beat
 			Array.Sort(notes,(Note n1,Note n2) => (int) (n1.time*1000-n2.time*1000));
