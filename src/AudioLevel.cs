@@ -20,8 +20,6 @@ public class AudioLevel : Level
 
 	void LevelCreated()
 	{
-		if (levelCreated)
-			return;
 		StringBuilder text = new StringBuilder();
 		text.Append("0, 0, Header, 1, " + (beats.Count + 1) + ", 1000\n");
 		text.Append("1, 0, Start_track\n1, 0, Tempo, 1000000\n");

@@ -108,7 +108,7 @@ public class LevelTests
 	[Fact]
 	public void FirstNoteAlwaysGetsAPattern()
 	{
-		// One draw in 25 picks "patterns" twice and makes no pattern.
+		// One draw in 25 picks "patterns" twice; a pattern must still be made.
 		Random.seed = 1;
 		for (int i = 0; i < 200; i++)
 			new PatternManager().setNextNote(new GameObject("part"), 60);
