@@ -220,7 +220,7 @@ public class Level : MonoBehaviour
 		{
 			conditions = true;
 		}
-		else if (!randomCurves && trackName != null && trackName != null && getLastTurnDistance() > turnTime && getLastNoteDistance() > noteTurnTime)
+		else if (!randomCurves && trackName != null && getLastTurnDistance() > turnTime && getLastNoteDistance() > noteTurnTime)
 		{
 			// Track names may carry quotes, so they are stripped before every comparison.
 			trackName = trackName.Replace("\"", string.Empty);
@@ -310,7 +310,7 @@ public class Level : MonoBehaviour
 	}
 	protected void createRoadPart(Vector3 pos, int index, Directions.Direction currDir, float beat, GameObject parent)
 	{
-		createRoadPart(pos, index, currDir, new Vector3(0f, 0f, 0f), beat, parent);
+		createRoadPart(pos, index, currDir, Vector3.zero, beat, parent);
 	}
 
 	protected void createRoadPart(Vector3 pos, int index, Directions.Direction currDir, Vector3 scale, float beat, GameObject parent)
@@ -390,7 +390,7 @@ public class Level : MonoBehaviour
 					GameObject pillType = getPillType();
 					if (pillType == null)
 						return;
-					GameObject temp = Instantiate(pillType, currentNote.transform.position + diff * 0.5f, Quaternion.LookRotation(diff)) as GameObject;
+					Instantiate(pillType, currentNote.transform.position + diff * 0.5f, Quaternion.LookRotation(diff));
 					break;
 				}
 			}
