@@ -97,7 +97,7 @@ public class LevelAudioListener : MonoBehaviour
 		{
 			float V = 0f;
 			for (int i = 0; i < data.Length; i++)
-				V += (float)Mathf.Abs((float)data[i]);
+				V += Mathf.Abs((float)data[i]);
 			// An empty array gives 0/0, which is NaN.
 			V /= data.Length;
 			return V;
@@ -240,7 +240,7 @@ public class LevelAudioListener : MonoBehaviour
 		while (elapsed < audio.clip.samples)
 		{
 			audio.clip.GetData(sampleData, elapsed);
-			timeElapsed = (float)elapsed / (float)audio.clip.frequency;
+			timeElapsed = (float)elapsed / audio.clip.frequency;
 			ProcessAudioData(sampleData, audio.clip.channels);
 			elapsed += step;
 		}

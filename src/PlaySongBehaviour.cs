@@ -6,6 +6,6 @@ using UnityEngine;
 public class PlaySongBehaviour : MonoBehaviour {
 
 	private void Hit() {
-		((transform.parent.parent)).SendMessage ("PlaySelected");
+		transform.parent.parent.SendMessage ("PlaySelected");
 	}
 }

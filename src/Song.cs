@@ -73,7 +73,7 @@ public class Song : MonoBehaviour {
 
 	//share the screen width evenly among the enabled camera previews
     private void adjustCamerasSize () {
-	    Camera[] enabled = cameras.Where (x => x != null && x.enabled == true).ToArray();
+	    Camera[] enabled = cameras.Where (x => x != null && x.enabled).ToArray();
 		int len = enabled.Length;
 		// Two enabled cameras give each a width of 0.5, at x 0 and 0.5.
 		float size = 1.0f / len;

@@ -18,7 +18,7 @@ public class UnlockListBehaviour : MenuBehaviour {
 				for (int i = 0; i < tracks.sceneNames.Length; i++) {
 						// Buttons are spaced evenly on a circle of radius 2, starting at the top
 						// and going clockwise; with 4 tracks they sit 90 degrees apart.
-						float angleincrement = (float)(2 * Math.PI / (float)tracks.sceneNames.Length);
+						float angleincrement = (float)(2 * Math.PI / tracks.sceneNames.Length);
 						GameObject button = (GameObject)
 				Instantiate (buttonPrefab, transform.position + new Vector3 ((float)(Math.Cos (((Math.PI / 2) - angleincrement * i))) * 2, (float)(Math.Sin (((Math.PI / 2) - angleincrement * i))) * 2, 0) ,
 				                                                      Quaternion.identity);
