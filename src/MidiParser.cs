@@ -92,8 +92,7 @@ public class MidiParser{
 			if(splittedLine[2]==" Note_on_c" && Convert.ToInt32(splittedLine[5])>0) {
 				//Parse the time and tune
 				Note n = new Note();
-				float time = Convert.ToInt32(splittedLine[1]);
-				n.time = time;
+				n.time = Convert.ToInt32(splittedLine[1]);
 				n.tune=Convert.ToInt32(splittedLine[4]);
 				n.volume = Convert.ToInt32(splittedLine[5]);
 				n.track = mt;
@@ -126,8 +125,7 @@ public class MidiParser{
 				}
 				Note tempoNote = new Note();
 				tempoNote.type="tempo";
-				float time = Convert.ToInt32(splittedLine[1]);
-				tempoNote.time = time;
+				tempoNote.time = Convert.ToInt32(splittedLine[1]);
 				tempoNote.tempo=Convert.ToInt32(splittedLine[3]);
 				tempo = tempoNote.tempo;
 				mt.addNote(tempoNote);

@@ -14,7 +14,6 @@ public class PreviewLevelButton : MonoBehaviour {
 			this.gameObject.collider.enabled=false;
 			transform.FindChild("Plane").renderer.material = disabledMaterial;
 			this.GetComponent<TextMesh>().color = Color.grey;
-			collider.enabled=false;
 		}
 	}
 
